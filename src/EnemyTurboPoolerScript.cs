@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+public class EnemyTurboPoolerScript : MonoBehaviour {
+
+	public static EnemyTurboPoolerScript current;
+	public GameObject[] pooledTypes;
+	public int color;
+	public int skin;
+	public int pooledAmount = 5;     
+	
+	
+	List<GameObject> pooledObjects;
+	GameObject pooledObject;
+	
+	void Awake () {
+		current = this;
+	}
+	
+	/// <summary>
+	/// Three blocks of pooledAmount objects each; type k starts at index k*pooledAmount.
+	/// </summary>
+	void Start () {
+		pooledObjects = new List<GameObject>(pooledAmount*3);
+		for(int k = 0; k<3 ; k++){
+			for(int i = 0; i < pooledAmount; i++){
+				GameObject obj = (GameObject) Instantiate(pooledTypes[k]);
+				obj.SetActive(false);
+				pooledObjects.Add(obj);
+			}
+		}
+	}
+	public GameObject GetPooledObject(int color){
+		// Integer Range excludes the max, so this picks color to color+2. Picked 1 with 5 per type
+		// scans from index 5.
+		color = Random.Range (color, color+3);
+		for(int i = color*pooledAmount ; i < pooledObjects.Count ; i++){
+			if(!pooledObjects[i].activeInHierarchy){
+				return pooledObjects[i];
+			}
+		}
+		return null;
+	}
+}
