@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain data: one entry of DifficultySetup.Enemies.
+/// </summary>
+public class Setup {
+}

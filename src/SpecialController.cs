@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpecialController {
+	public static bool IsSpecialEnabled;
+	public static bool IsPlayerUpgraded;
+}
