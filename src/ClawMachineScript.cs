@@ -347,6 +347,8 @@ public class ClawMachineScript : MonoBehaviour
 
         // The rolled id is passed on here once it has been revealed.
         MDShare.rewardID = rewardID;
+
+        SendClawAnalyticsEvent();
     }
 
     void SendClawAnalyticsEvent()
@@ -354,8 +356,8 @@ public class ClawMachineScript : MonoBehaviour
         int unlockedAmount = 0;
         int upgradedAmount = 0;
 
-        // This counts the owned and upgraded flags for ids 0 through 38, using the same string
-        // keys as SetRewardData.
+        // This counts the owned flags (the keys SetRewardData writes) and the shop's upgraded flags
+        // for ids 0 through 38.
         for (int i = 0; i < 39; i++)
         {
             if (ObscuredPrefs.GetBool(i.ToString()))
@@ -363,7 +365,7 @@ public class ClawMachineScript : MonoBehaviour
                 unlockedAmount++;
             }
 
-            if (ObscuredPrefs.GetBool("upgraded" + i.ToString()))
+            if (ObscuredPrefs.GetBool("isUpgraded" + i.ToString()))
             {
                 upgradedAmount++;
             }

@@ -40,6 +40,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		// Restart Vars here
+		GameStats.LoadStats();
 		GameStats.CoinsThisGame = 0;
 		GameStats.ZombiesKilledThisGame = 0;
 

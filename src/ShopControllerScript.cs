@@ -639,6 +639,7 @@ public class ShopControllerScript : MonoBehaviour
 
 			ObscuredPrefs.SetInt("coins", ObscuredPrefs.GetInt("coins") - 4000);
 			ObscuredPrefs.SetBool("isUpgraded" + currentCharacter.ToString(), true);
+			GameStats.HeroesUpgraded++;
 			
 			int gamesSinceLastUpgrade = 0;
 			// This must be read before "lastUpgradeGamesPlayed" is overwritten at the end. For
@@ -655,7 +656,7 @@ public class ShopControllerScript : MonoBehaviour
 				{
 					charsUnlocked++;
 				}
-				if (ObscuredPrefs.GetBool("upgraded" + i.ToString()))
+				if (ObscuredPrefs.GetBool("isUpgraded" + i.ToString()))
 				{
 					charsUpgraded++;
 				}
