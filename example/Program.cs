@@ -1,9 +1,12 @@
 // Starts the game's scene and does the engine's part: it runs frames, and each input line is a
 // user action: "<object name> <method> [argument]" presses a button, "wait <seconds>" lets time
-// run, "back" presses the back key for a frame.
+// run, "back" presses the back key for a frame. After each action it writes what the screen
+// shows: the open canvases and the coin counter.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -11,6 +14,7 @@ public static class Program
 	{
 		GameScene.Load();
 		EngineHost.Run(1.5f);
+		ShowScreen();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -19,6 +23,7 @@ public static class Program
 			if (words[0] == "wait" && words.Length > 1)
 			{
 				EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+				ShowScreen();
 				continue;
 			}
 			if (words[0] == "back")
@@ -34,7 +39,18 @@ public static class Program
 				else target.SendMessage(words[1], words.Length > 2 ? Argument(words[2]) : null);
 			}
 			EngineHost.Frame();
+			ShowScreen();
 		}
+	}
+
+	static void ShowScreen()
+	{
+		GameObject canvas = GameObject.Find("Canvas"), coins = GameObject.Find("Coins");
+		if (canvas == null) return;
+		var shown = new List<string>();
+		for (int i = 0; i < canvas.transform.childCount; i++)
+			if (canvas.transform.GetChild(i).gameObject.activeSelf) shown.Add(canvas.transform.GetChild(i).gameObject.name);
+		Console.WriteLine("[screen] " + string.Join(", ", shown) + (coins ? " | coins " + coins.GetComponent<Text>().text : ""));
 	}
 
 	static object Argument(string word)
