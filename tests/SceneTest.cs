@@ -35,6 +35,15 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected static void Run(float seconds) { EngineHost.Run(seconds); }
+	protected static MenuManagerScript Menu { get { return MenuManagerScript.instance; } }
+	protected static SoundManagerScript Sound { get { return SoundManagerScript.GetInstance(); } }
+
+	/// <summary>Presses the main menu's play button and lets the run begin.</summary>
+	protected static void StartRun()
+	{
+		Find("MainMenu").SendMessage("StartGame");
+		Run(0.3f);
+	}
 	protected static GameObject Find(string name) { return GameObject.Find(name); }
 	protected static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 	protected static int Coins { get { return ObscuredPrefs.GetInt("coins"); } set { ObscuredPrefs.SetInt("coins", value); } }
