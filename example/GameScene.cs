@@ -113,7 +113,7 @@ public static class GameScene
 		Add<CiviliansRetryDestroy>(Make("CiviliansRetry"));
 		Add<ZombieStartController>(Make("ZombieStart"));
 		Add<ZombieKillTrigger>(Trigger("ZombieKillTrigger"));
-		Add<DeliveryItem>(Make("DeliveryItem", null, false));
+		Add<DeliveryItem>(Make("DeliveryItem", spawner.gameObject, false));
 		Make("Fight").transform.position = new Vector3(0, 20, 0);
 		Pool(Add<EnemyBigPoolerScript>(Make("EnemyBigPool")).pooledTypes = new GameObject[3], "Big");
 		Pool(Add<EnemyCrawlerPoolerScript>(Make("EnemyCrawlerPool")).pooledTypes = new GameObject[3], "Crawler");
