@@ -117,7 +117,7 @@ namespace UnityEngine
 		public static void Blit(RenderTexture source, RenderTexture dest, Material mat) { }
 	}
 
-	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture2D : Object
 	{

@@ -31,9 +31,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (original is GameObject go) return go.Clone(null, new Dictionary<object, object>());
-			if (original is Component c) return ((GameObject)Instantiate(c.gameObject)).GetComponent(c.GetType());
-			Object copy = (Object)original.MemberwiseClone();
-			return copy;
+			return (Object)original.MemberwiseClone();
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
@@ -46,7 +44,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		bool active = true;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") { }
@@ -117,7 +114,7 @@ namespace UnityEngine
 
 		internal GameObject Clone(Transform parent, Dictionary<object, object> map)
 		{
-			var copy = new GameObject(name) { tag = tag, layer = layer, active = active };
+			var copy = new GameObject(name) { tag = tag, active = active };
 			map[this] = copy; map[transform] = copy.transform;
 			if (transform is RectTransform rt)
 			{
@@ -193,8 +190,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
+		public void CancelInvoke() { EngineHost.CancelInvoke(this); }
 		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName)
@@ -202,7 +198,6 @@ namespace UnityEngine
 			MethodInfo method = EngineHost.FindMethod(GetType(), methodName);
 			return StartCoroutine((IEnumerator)method.Invoke(this, new object[method.GetParameters().Length]));
 		}
-		public static void print(object message) { Debug.Log(message); }
 		internal override void OnCloned() { awoken = false; started = false; }
 	}
 
@@ -212,7 +207,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
 		public Vector3 eulerAngles;
-		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
@@ -231,7 +225,6 @@ namespace UnityEngine
 		}
 		public Transform GetChild(int index) { return children[index]; }
 		public Transform FindChild(string name) { return children.Find(c => c.gameObject.name == name); }
-		public Transform Find(string name) { return FindChild(name); }
 	}
 
 	public class RectTransform : Transform
