@@ -40,7 +40,7 @@ public class CameraDesaturate : ImageEffectBase
 		screenshot.Apply ();
 	}
 	void Update () {
-		if (desaturateCamera && saturation > 0.1f) {
+		if (desaturateCamera && saturation > 0f) {
 			saturateCamera = false;
 			timer += Time.deltaTime;
 			// With speed 2 a fade lasts 0.5 s; at 0.25 s saturation is 0.5 and brightness 0.75.

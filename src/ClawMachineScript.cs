@@ -268,6 +268,7 @@ public class ClawMachineScript : MonoBehaviour
         if (ObscuredPrefs.GetInt("coins") >= 500)
         {
             ObscuredPrefs.SetInt("ClawMachineUses", ObscuredPrefs.GetInt("ClawMachineUses") + 1);
+            GameStats.ClawMachineUses++;
 
             SoundManagerScript.GetInstance().PlayClawMachine();
 
@@ -382,8 +383,6 @@ public class ClawMachineScript : MonoBehaviour
         Dictionary<string, object> customEventData = new Dictionary<string, object>();
         customEventData.Add("unlocked_characters", unlockedAmount);
         customEventData.Add("upgraded_characters", upgradedAmount);
-        // The use count comes from GameStats, not from the "ClawMachineUses" pref that
-        // AnimationStart raises.
         customEventData.Add("claw_machine_uses", GameStats.ClawMachineUses);
         customEventData.Add("last_machine_use", ObscuredPrefs.GetInt("lastMachineUse"));
         customEventData.Add("coins_after_use", ObscuredPrefs.GetInt("coins"));

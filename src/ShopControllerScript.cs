@@ -244,6 +244,7 @@ public class ShopControllerScript : MonoBehaviour
 			characterImageCenter.sprite = randomSprite;
 			nameText.text = randomName;
 			specialText.text = randomSpecial;
+			newBadge.SetActive(false);
 		}
 
 		if (currentCharacter > -1)

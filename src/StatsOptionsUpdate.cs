@@ -15,7 +15,7 @@ public class StatsOptionsUpdate : MonoBehaviour {
 	private int unlockedCharacters;
 
 	void OnEnable() {
-		
+		OptionsController.didVisitStats = true;
 		unlockedCharacters = 0;
 		// A character counts as unlocked when its index key holds true. Example output: "12 / 41".
 		for (int i = 0; i < AppSettings.CharactersAmount; i++) {

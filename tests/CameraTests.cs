@@ -26,11 +26,12 @@ public class CameraTests : SceneTest
 		Assert.InRange(effect.brightness, 0.7f, 0.8f);
 		Assert.Equal(effect.saturation, MaterialValue(effect, "_Sat"));
 		Run(0.3f);
-		Assert.InRange(effect.saturation, 0f, 0.1f);
+		Assert.Equal(0f, effect.saturation);
 		Assert.InRange(effect.brightness, 0.5f, 0.55f);
-		float grey = effect.saturation;
+		Assert.False(CameraDesaturate.desaturateCamera);
+		CameraDesaturate.desaturateCamera = true;
 		Run(0.5f);
-		Assert.Equal(grey, effect.saturation);
+		Assert.Equal(0f, effect.saturation);
 		CameraDesaturate.saturateCamera = true;
 		Run(0.25f);
 		Assert.InRange(effect.saturation, 0.45f, 0.55f);

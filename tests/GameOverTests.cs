@@ -49,6 +49,9 @@ public class GameOverTests : SceneTest
 		Assert.Contains("Notifications cancelled", Output);
 		Assert.False(NotificationControllerAndroid.cancelNotifications);
 		Assert.Equal("DELIVERIES", Get<Text>("DeliveriesLabel").text);
+		Run(1f);
+		Assert.Equal(0f, Camera.main.GetComponent<CameraDesaturate>().saturation);
+		Assert.Equal(2f, CameraDesaturate.speed);
 	}
 
 	[Fact]

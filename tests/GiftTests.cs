@@ -39,7 +39,7 @@ public class GiftTests : SceneTest
 		Assert.Equal(LocalizationManager.GetTermTranslation("CHARACTER" + reward), claw.characterName.text);
 		Assert.Equal(LocalizationManager.GetTermTranslation("SPECIAL" + reward), claw.specialMoveName.text);
 		Assert.Equal("YOU GOT", claw.titleText1.text);
-		Assert.Contains("CustomEvent Claw_Machine: unlocked_characters=2, upgraded_characters=1", Output);
+		Assert.Contains("CustomEvent Claw_Machine: unlocked_characters=2, upgraded_characters=1, claw_machine_uses=1", Output);
 		Assert.Contains("did_get_new=True", Output);
 
 		claw.RetryAnimation();
@@ -50,6 +50,10 @@ public class GiftTests : SceneTest
 		Menu.HideClawMachine();
 		Menu.ShowClawMachine();
 		Assert.False(Get<Button>("ClawTryAgain").interactable);
+		Coins = 500;
+		claw.TryAgain();
+		Run(10f);
+		Assert.Contains("claw_machine_uses=2", Output);
 	}
 
 	[Fact]

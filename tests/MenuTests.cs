@@ -52,6 +52,8 @@ public class MenuTests : SceneTest
 		Assert.Equal("30", stats.totalZombies.text);
 		Assert.Equal("500", stats.totalCoins.text);
 		Assert.Equal("2 / 41", stats.charactersUnlocked.text);
+		Menu.HideOptionsMenu();
+		Assert.Contains("did_visit_stats=True", Output);
 	}
 
 	[Fact]

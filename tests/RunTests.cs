@@ -126,6 +126,8 @@ public class RunTests : SceneTest
 		Assert.True(Menu.retryBeforeMenu.activeSelf && Menu.retryBeforeAnimator.HasTrigger("Intro"));
 		Assert.False(Menu.gameOverCanvas.activeSelf);
 		Assert.True(CameraDesaturate.desaturateCamera);
+		Run(4.1f);
+		Assert.Equal(0f, Camera.main.GetComponent<CameraDesaturate>().saturation);
 	}
 
 	[Theory]

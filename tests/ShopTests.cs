@@ -25,20 +25,21 @@ public class ShopTests : SceneTest
 		ObscuredPrefs.SetBool("0", true);
 		ObscuredPrefs.SetBool("2", true);
 		ObscuredPrefs.SetBool("isUpgraded2", true);
-		ObscuredPrefs.SetInt("played_as_0", 1);
 		OpenShop();
 		Assert.True(shop.gameObject.activeSelf && AppSettings.IsInShop);
 		Assert.False(Menu.mainMenuCanvas.activeSelf);
 		Assert.Equal(1, ObscuredPrefs.GetInt("shop_visits_this_session"));
 		Assert.Equal("$0.99", Menu.mdiap.characterPrice);
-		Run(0.3f);
-		Assert.True(Camera.main.GetComponent<CameraDesaturate>().saturation < 1f);
+		Run(1.1f);
+		Assert.Equal(0f, Camera.main.GetComponent<CameraDesaturate>().saturation);
+		Assert.False(CameraDesaturate.desaturateCamera);
+		Assert.Equal(2f, CameraDesaturate.speed);
 		Assert.Equal(Name(0), shop.nameText.text);
-		Assert.False(shop.newBadge.activeSelf);
+		Assert.True(shop.newBadge.activeSelf);
 
 		shop.LeftButton();
 		Assert.Equal("RANDOM\nCHARACTER", shop.nameText.text);
-		Assert.False(shop.left.activeSelf);
+		Assert.False(shop.left.activeSelf || shop.newBadge.activeSelf);
 		Assert.True(shop.select.activeSelf && shop.charactersUnlockedInfo.activeSelf);
 
 		shop.RightButton();
