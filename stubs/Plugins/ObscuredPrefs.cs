@@ -1,6 +1,7 @@
-// Stand-in for the anti-cheat plug-in's ObscuredPrefs and ObscuredInt (no obfuscation): the
-// values are kept per key and type in a file under Application.persistentDataPath that Save
-// writes and the first use reads.
+// Stand-in for the anti-cheat plug-in's ObscuredPrefs and ObscuredInt (no obfuscation): one value
+// per key, with its type, kept in a file under Application.persistentDataPath that Save writes and
+// the first use reads. A Set of any type replaces the key's value; a Get of another type than the
+// one stored gives the default.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,8 +32,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 		}
 
-		static string Get(string type, string key) { return Values.TryGetValue(type + ":" + key, out string v) ? v : null; }
-		static void Set(string type, string key, string value) { Values[type + ":" + key] = value; }
+		static string Get(string type, string key)
+		{
+			return Values.TryGetValue(key, out string v) && v.StartsWith(type + ":") ? v.Substring(type.Length + 1) : null;
+		}
+		static void Set(string type, string key, string value) { Values[key] = type + ":" + value; }
 
 		public static int GetInt(string key) { string v = Get("int", key); return v == null ? 0 : int.Parse(v, CultureInfo.InvariantCulture); }
 		public static void SetInt(string key, int value) { Set("int", key, value.ToString(CultureInfo.InvariantCulture)); }
