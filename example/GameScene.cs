@@ -51,7 +51,7 @@ public static class GameScene
 		spawner.players = players;
 		gameController.playerSpawnerScript = spawner;
 
-		GameObject cam = Make("Main Camera");
+		GameObject cam = Make("MainCamera");
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
 		cam.AddComponent<Camera>(); cam.AddComponent<Animator>();

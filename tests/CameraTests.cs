@@ -119,10 +119,8 @@ public class CameraTests : SceneTest
 	[Fact]
 	public void CameraEffects_DesaturateTestTurnsTheEffectOffAfterThirtySeconds()
 	{
-		Launch();
-		var go = new GameObject("DesaturateTest");
-		CameraDesaturate effect = go.AddComponent<CameraDesaturate>();
-		go.AddComponent<CameraDesaturateTest>();
+		ToolsScene.Load();
+		CameraDesaturate effect = Camera.main.GetComponent<CameraDesaturate>();
 		Run(29.9f);
 		Assert.True(effect.enabled);
 		Run(0.2f);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,6 +59,28 @@ public class LaunchTests : SceneTest
 		Assert.Equal(shown, Output.Contains("Ad: video shown"));
 		Assert.Equal(shown ? 0f : gamesToAd, ObscuredPrefs.GetFloat("gamesToAd"));
 		Assert.False(AppSettings.WatchedVideoAlready);
+	}
+
+	[Fact]
+	public void Launch_WithNoVideoReadyTheInterstitialResetsGamesToAd()
+	{
+		ObscuredPrefs.SetFloat("gamesToAd", 3f);
+		AppSettings.IsNotFirstLaunch = true;
+		UnityAdsHelper.ready = false;
+		Launch();
+		Assert.Contains("Ad: interstitial shown", Output);
+		Assert.Equal(0f, ObscuredPrefs.GetFloat("gamesToAd"));
+	}
+
+	[Fact]
+	public void Start_TypedLinesReachTheStatsPanelAndTheCameraAndThePrefsAreWrittenAtTheEnd()
+	{
+		Console.SetIn(new StringReader("MenuManager ShowOptionsMenu\nStats SetActive true\nMainCamera StartCenter\nwait 0.9\nMenuManager ShowSkin\n"));
+		Program.Main(new string[0]);
+		Assert.Contains("[stats] antidotes 0, zombies 0, coins 0, characters 1 / 41", Output);
+		Assert.True(Camera.main.transform.position.y > 10f);
+		EngineHost.Reset();
+		Assert.Equal(1, ObscuredPrefs.GetInt("shop_visits_this_session"));
 	}
 
 	[Fact]

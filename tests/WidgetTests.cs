@@ -148,9 +148,8 @@ public class WidgetTests : SceneTest
 	[Fact]
 	public void InputMapper_ShowsTheLastKeyPressedOrAxisMoved()
 	{
-		Launch();
-		var mapper = new GameObject("InputMapper").AddComponent<Reign.Tools.InputMapper>();
-		mapper.InputText = new GameObject("InputText").AddComponent<Text>();
+		ToolsScene.Load();
+		var mapper = Get<Reign.Tools.InputMapper>("InputMapper");
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Frame();
 		Assert.Equal("Key/Button pressed Escape", mapper.InputText.text);
