@@ -734,8 +734,8 @@ public class MenuManagerScript : MonoBehaviour
 
 	void BackButtonHandle ()
 	{
-		// GetKey is true on every frame the key is held, so this handler runs on each of those
-		// frames, not once per press.
+		// GetKey is true on every frame the key is held: holding it on the escape dialog quits,
+		// while the other screens act once, on the frame the key goes down.
 		if (Input.GetKey (KeyCode.Escape))
 		{
 			if (escapeCanvas.activeSelf)
@@ -745,7 +745,7 @@ public class MenuManagerScript : MonoBehaviour
 					QuitGame ();
 				}
 			}
-			else
+			else if (Input.GetKeyDown (KeyCode.Escape))
 			{
 				if (clawMachineCanvas.activeSelf)
 				{

@@ -80,10 +80,12 @@ public class MenuTests : SceneTest
 		Assert.False(Menu.clawMachineCanvas.activeSelf);
 	}
 
-	void Back()
+	/// <summary>Presses the back key and holds it for the given seconds after the first frame.</summary>
+	void Back(float held = 0f)
 	{
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Frame();
+		Run(held);
 		EngineHost.ReleaseKey(KeyCode.Escape);
 	}
 
@@ -101,11 +103,11 @@ public class MenuTests : SceneTest
 		if (screen == "options") Menu.ShowOptionsMenu();
 		if (screen == "claw") { Menu.ShowClawMachine(); Menu.ShowSkin(); }
 		Run(0.1f);
-		Back();
-		Assert.False(Menu.escapeCanvas.activeSelf);
+		Back(0.35f);
+		Assert.False(Menu.escapeCanvas.activeSelf || EngineHost.QuitRequested);
 		Assert.Equal(screen == "gameover", Menu.gameIntroAnimator.HasTrigger("GameOutro"));
 		Assert.Equal(screen == "claw", AppSettings.IsInShop);
-		Assert.Equal(screen == "options", Output.Contains("Options_Quit"));
+		Assert.Equal(screen == "options" ? 1 : 0, Output.Split("CustomEvent Options_Quit").Length - 1);
 	}
 
 	[Fact]
