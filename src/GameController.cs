@@ -56,9 +56,7 @@ public class GameController : MonoBehaviour {
 
 		List<int> tempList = new List<int>();
 
-		// The upper bound CharactersAmount - 1 means the last index is never picked, e.g. with 10
-		// characters only 0 to 8 are checked.
-		for(int i = 0; i < AppSettings.CharactersAmount - 1; i++){
+		for(int i = 0; i < AppSettings.CharactersAmount; i++){
 
 			if(ObscuredPrefs.GetBool(i.ToString())){
 		

@@ -540,7 +540,7 @@ public class ShopControllerScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks from unlocked indices 0 to CharactersAmount-2, and needs at least one unlocked
+	/// Picks from unlocked indices 0 to CharactersAmount-1, and needs at least one unlocked
 	/// character. It rerolls up to 5 times to avoid the skin in use. After 5 misses it keeps the
 	/// last roll, even if that is the same skin.
 	/// </summary>
@@ -548,7 +548,7 @@ public class ShopControllerScript : MonoBehaviour
 	{
 		Debug.Log ("randomizing character!");
 		List<int> unlockedInts = new List<int>();
-		for (int i = 0; i < AppSettings.CharactersAmount - 1; i++)
+		for (int i = 0; i < AppSettings.CharactersAmount; i++)
 		{
 			if (ObscuredPrefs.GetBool(i.ToString()))
 			{

@@ -83,15 +83,18 @@ public class LaunchTests : SceneTest
 		Assert.Equal(1, ObscuredPrefs.GetInt("shop_visits_this_session"));
 	}
 
-	[Fact]
-	public void RandomCharacter_AtLaunchAnotherUnlockedCharacterBecomesThePlayer()
+	[Theory]
+	[InlineData(new[] { 0, 1, 2, 3, 4 })]
+	[InlineData(new[] { 0, 40 })]
+	public void RandomCharacter_AtLaunchAnotherUnlockedCharacterBecomesThePlayer(int[] unlocked)
 	{
 		UnityEngine.Random.seed = 5;
 		ObscuredPrefs.SetBool("RandomCharacter", true);
-		for (int i = 0; i < 5; i++) ObscuredPrefs.SetBool(i.ToString(), true);
+		foreach (int i in unlocked) ObscuredPrefs.SetBool(i.ToString(), true);
 		Launch();
 		int skin = AppSettings.ActualPlayerSkin;
-		Assert.InRange(skin, 1, 4);
+		Assert.Contains(skin, unlocked);
+		Assert.NotEqual(0, skin);
 		Assert.Equal("Player" + skin, AppSettings.PlayerObject.name);
 		Assert.Equal("Sounds/Characters/Death/" + skin + "_death", Sound.characterDeath.name);
 	}

@@ -102,9 +102,12 @@ public class ShopTests : SceneTest
 
 		shop.LeftButton();
 		shop.LeftButton();
+		ObscuredPrefs.SetBool("1", false);
+		ObscuredPrefs.SetBool("40", true);
+		UnityEngine.Random.seed = 5;
 		shop.SelectButton();
 		Assert.True(ObscuredPrefs.GetBool("RandomCharacter"));
-		Assert.InRange(AppSettings.ActualPlayerSkin, 0, 1);
+		Assert.Equal(40, AppSettings.ActualPlayerSkin);
 
 		Menu.SkinToMenu();
 		Assert.Equal(AppSettings.ActualPlayerSkin, ObscuredPrefs.GetInt("currentSkin"));
