@@ -587,6 +587,8 @@ public class ShopControllerScript : MonoBehaviour
 	public void ShowUpgradePopUp()
 	{
 		upgradePopUp.SetActive(true);
+		// UpgradeHero hides the button after a purchase.
+		upgradeSuperMovePopUp.SetActive(true);
 		UpgradeIntro();
 		if (ObscuredPrefs.GetInt("coins") >= 4000)
 		{

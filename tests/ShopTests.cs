@@ -191,6 +191,8 @@ public class ShopTests : SceneTest
 		Run(0.3f);
 		Assert.False(shop.upgradePopUp.activeSelf);
 		Assert.True(shop.upgradedBadge.activeSelf);
+		shop.ShowUpgradePopUp();
+		Assert.True(shop.upgradeSuperMovePopUp.activeSelf);
 	}
 
 	[Fact]
