@@ -92,7 +92,7 @@ public class GiftController : MonoBehaviour {
 			return;
 
 		}
-		 else if (giftsOpen <=3) {
+		 else if (giftsOpen <=3 && allSkins.Exists(id => id > 0 && !ObscuredPrefs.GetBool ("" + id))) {
 
 			//not first gift, but bad luck did not occur yet
 				while (rewardFound == false) {
@@ -104,8 +104,7 @@ public class GiftController : MonoBehaviour {
 						rewardID = allSkins.Count - 1;
 
 					// Gifts two to four keep rerolling until they land on a character that is
-					// still locked. If all of ids 1 to 18 are already unlocked, this loop never
-					// ends.
+					// still locked; with ids 1 to 18 all unlocked they take any, as later gifts do.
 					if (ObscuredPrefs.GetBool ("" + rewardID))
 						rewardFound = false;
 					else

@@ -113,6 +113,7 @@ public class GiftTests : SceneTest
 
 	[Theory]
 	[InlineData(2, true)]
+	[InlineData(2, false)]
 	[InlineData(4, false)]
 	public void GiftBox_NextThreeGiftsAreALockedCharacterLaterAny(int opened, bool onlyLocked)
 	{
