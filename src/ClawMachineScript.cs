@@ -292,6 +292,12 @@ public class ClawMachineScript : MonoBehaviour
             // mainAnimTime) and reward screen at 9.5 s. From TryAgain each step comes 0.2 s later.
             Invoke("AnimationActive", 0.5f);
         }
+        else
+        {
+            // TryAgain turned these off; without the coins the machine stays usable.
+            closeButton.interactable = true;
+            startButton.interactable = true;
+        }
     }
 
     void AnimationActive()

@@ -64,6 +64,7 @@ public class GiftTests : SceneTest
 		Assert.False(Get<Button>("ClawTryAgain").interactable);
 		claw.TryAgain();
 		Run(10f);
+		Assert.True(claw.closeButton.interactable && claw.startButton.interactable);
 		Assert.Equal(499, Coins);
 		Assert.Equal(0, ObscuredPrefs.GetInt("ClawMachineUses"));
 		Assert.False(claw.rewardScreen.activeSelf);
