@@ -60,7 +60,7 @@ public class GiftFlagController : MonoBehaviour {
     {  
        // On first run the stored date is now, so the first gift is available at once.
        if (ObscuredPrefs.GetString("next_gift_date") == string.Empty)
-            ObscuredPrefs.SetString("next_gift_date",DateTime.Now.ToString());
+            ObscuredPrefs.SetString("next_gift_date",DateTime.Now.ToString("o"));
 
         CheckGiftAvailibility();
 
@@ -110,8 +110,8 @@ public class GiftFlagController : MonoBehaviour {
     void CheckGiftAvailibility()
     {
         currentDate = DateTime.Now;
-        // The string is written with the default DateTime.ToString in OpenGift and must parse back
-        // under the same culture.
+        // The string is written in the round-trip format, which parses under any culture; a date
+        // saved in the device culture's format still parses under that culture.
         nextGiftDate = DateTime.Parse(ObscuredPrefs.GetString("next_gift_date"));
 
         if (currentDate > nextGiftDate)
@@ -203,7 +203,7 @@ public class GiftFlagController : MonoBehaviour {
 
         nextGiftDate = DateTime.Now.AddMinutes(minutesToGift);
 
-        ObscuredPrefs.SetString("next_gift_date", nextGiftDate.ToString());
+        ObscuredPrefs.SetString("next_gift_date", nextGiftDate.ToString("o"));
 
         Debug.Log(ObscuredPrefs.GetString("next_gift_date"));
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
@@ -159,6 +160,24 @@ public class GiftTests : SceneTest
 		Assert.Matches("^0[: ]0[45]$", shown);
 		Assert.NotEqual(shown, flag.timeRemainingText.text);
 		Assert.Equal(shown.Replace(':', ' '), flag.timeRemainingText.text.Replace(':', ' '));
+	}
+
+	[Fact]
+	public void PiggyGift_DateSavedUnderOneCultureReadsUnderAnother()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			Launch();
+			Get<GiftFlagController>("PiggyFlag").OpenGift();
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Launch();
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+		GiftFlagController flag = Get<GiftFlagController>("PiggyFlag");
+		Assert.False(flag.flagButton.interactable);
+		Assert.Matches("^0[: ]0[45]$", flag.timeRemainingText.text);
 	}
 
 	[Theory]
