@@ -51,6 +51,7 @@ public class BlinkShopButton : MonoBehaviour {
 			ObscuredPrefs.SetBool("ShopClawBlink", true);
 			Debug.Log("Disable claw machine blink");
 			isBlinking = false;
+			image.sprite = normalSprite;
 		}
 	}
 

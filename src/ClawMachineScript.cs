@@ -364,8 +364,8 @@ public class ClawMachineScript : MonoBehaviour
         int upgradedAmount = 0;
 
         // This counts the owned flags (the keys SetRewardData writes) and the shop's upgraded flags
-        // for ids 0 through 38.
-        for (int i = 0; i < 39; i++)
+        // for every character id.
+        for (int i = 0; i < AppSettings.CharactersAmount; i++)
         {
             if (ObscuredPrefs.GetBool(i.ToString()))
             {

@@ -9,7 +9,7 @@ public class CloseGateTrigger : MonoBehaviour {
         if (target.tag == "Player")
         {
             gateAnimator.SetTrigger("CloseStartingGateTrigger");
+            SoundManagerScript.GetInstance().PlayGateClose();
         }
-        SoundManagerScript.GetInstance().PlayGateClose();
     }
 }

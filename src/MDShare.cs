@@ -66,6 +66,7 @@ public class MDShare : MonoBehaviour
         // The PNG is always written to persistent storage, even in the editor, where no share is
         // attempted afterwards.
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
 
         //1. create file
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -111,7 +112,7 @@ public class MDShare : MonoBehaviour
                 "Must Deliver");
 
             // set the type of file to be shared
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             // get the current activity so we can start the
             // intent from the Activity
@@ -175,6 +176,7 @@ public class MDShare : MonoBehaviour
 
 
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
 
         //1. create file
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -221,7 +223,7 @@ public class MDShare : MonoBehaviour
                 "Must Deliver");
 
             // set the type of file to be shared
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             // get the current activity so we can start the
             // intent from the Activity

@@ -158,8 +158,8 @@ public class SoundManagerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Uses its own AudioSource so the pitch can change. The object is destroyed after the clip
-	/// length, and the method returns null while effects are muted.
+	/// Uses its own AudioSource so the pitch can change. The object is destroyed once the clip has
+	/// played at that pitch, and the method returns null while effects are muted.
 	/// </summary>
 	private AudioSource PlayClipAt(AudioClip clip, float pitch) {
 		if(!mutedSFX) {
@@ -170,7 +170,7 @@ public class SoundManagerScript : MonoBehaviour {
 			aSource.clip = clip;
 			aSource.pitch = pitch;
 			aSource.Play();
-			Destroy(tempGO, clip.length);
+			Destroy(tempGO, clip.length / pitch);
 			return aSource;
 		} else {
 			return null;

@@ -18,9 +18,10 @@ public class LevelTests : SceneTest
 		Animator gate = Get<CloseGateTrigger>("CloseGateTrigger").gateAnimator;
 		Find("CloseGateTrigger").SendMessage("OnTriggerEnter2D", Find("Civilian").AddComponent<BoxCollider2D>());
 		Assert.False(gate.HasTrigger("CloseStartingGateTrigger"));
-		Assert.Contains("gateClose", EngineHost.Played);
+		Assert.DoesNotContain("gateClose", EngineHost.Played);
 		Find("CloseGateTrigger").SendMessage("OnTriggerEnter2D", AppSettings.PlayerObject.GetComponent<Collider2D>());
 		Assert.True(gate.HasTrigger("CloseStartingGateTrigger"));
+		Assert.Contains("gateClose", EngineHost.Played);
 
 		AppSettings.PlayerObject.transform.position = new Vector3(1, 2, 0);
 		GameObject item = Find("PlayerSpawner").transform.FindChild("DeliveryItem").gameObject;

@@ -139,7 +139,7 @@ public class MenuTests : SceneTest
 		Assert.Single(files);
 		byte[] png = File.ReadAllBytes(files[0]);
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, png[..8]);
-		Assert.Contains("startActivity chooser \"SHARE IT!\" intent action=android.intent.action.SEND type=image/jpeg extras: android.intent.extra.STREAM=file://" + files[0], Output);
+		Assert.Contains("startActivity chooser \"SHARE IT!\" intent action=android.intent.action.SEND type=image/png extras: android.intent.extra.STREAM=file://" + files[0], Output);
 		Assert.Contains("android.intent.extra.TEXT=I delivered 3 antidotes", Output);
 	}
 
